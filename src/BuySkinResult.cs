@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class BuySkinResult
+{
+    public bool result;
+    public int leftSquare;
+}

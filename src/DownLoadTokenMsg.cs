@@ -1,0 +1,4 @@
+public class DownLoadTokenMsg
+{
+    public string download_token;
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class FatigueUpdateResult
+{
+    public int fatigueNum;
+    public bool result;
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class FatigueVerifyResult
+{
+    public bool pass;
+    public int fatigueNum;
+}

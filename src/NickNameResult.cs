@@ -1,0 +1,6 @@
+public class NickNameResult
+{
+    public bool result;
+    public string nickName;
+    public string msg;
+}

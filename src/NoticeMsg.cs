@@ -1,0 +1,5 @@
+public class NoticeMsg
+{
+    public string title;
+    public string content;
+}

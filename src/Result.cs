@@ -1,0 +1,4 @@
+public class Result
+{
+    public bool result;
+}

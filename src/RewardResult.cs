@@ -1,0 +1,6 @@
+public class RewardResult
+{
+    public bool result;
+    public int square;
+    public int plusSquare;
+}

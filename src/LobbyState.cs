@@ -66,6 +66,7 @@ public class LobbyState : IGameState
 
 		gameBeginBtn = GameMethod.CanvasMain.Find ("LobbyInfoPanel/beginBtn").gameObject;
 		gameBeginBtn.SetActive (true);
+		beginEffect = gameBeginBtn.transform.Find ("effect").gameObject;
 		EventTriggerListener.Get (gameBeginBtn.transform.Find ("match").gameObject).onClick = matchBegin;
 
 		gameCancelBtn = GameMethod.CanvasMain.Find ("LobbyInfoPanel/cancelBtn").gameObject;

@@ -36,6 +36,10 @@ public class MainScript : UnitySingleton<MainScript>
         if (response != null)
         {
             Debug.Log("recvice msg:" + response.DataAsText);
+            LoginMsgInfo loginMsgInfo = JsonMapper.ToObject<LoginMsgInfo>(response.DataAsText);
+            PlayerInfo.UserInfo = loginMsgInfo.userInfo;
+            PlayerInfo.UserBagList = loginMsgInfo.bagList;
+            Singleton<GameStateManager>.Instance.ChangeGameStateTo(GameStateType.EnterLobby);
         }
     }
     private void Update()

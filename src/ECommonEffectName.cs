@@ -1,0 +1,42 @@
+/// <summary>
+/// 通用特效名称（特效预制体和对象池都以此命名）
+/// </summary>
+public enum ECommonEffectName
+{
+    acttck_head,
+    acttck_tuowei_blue,
+    acttck_tuowei_green,
+    acttck_tuowei_red,
+    acttck_tuowei_yellow,
+    baseseat_blue,
+    baseseat_red,
+    chuansongmen_blue,
+    chuansongmen_red,
+    clock_blue,
+    clock_green,
+    clock_red,
+    clock_yellow,
+    dazhao,
+    desk_skin,
+    fangkuai_baozha_blue,
+    fangkuai_baozha_green,
+    fangkuai_baozha_red,
+    fangkuai_baozha_yellow,
+    fangkuai_blue,
+    fangkuai_green,
+    fangkuai_red,
+    fangkuai_yellow,
+    qiu_baozha_blue,
+    qiu_baozha_green,
+    qiu_baozha_red,
+    qiu_baozha_yellow,
+    qiu_blue,
+    qiu_green,
+    qiu_red,
+    qiu_yellow,
+    shoot,
+    shoot_effet,
+    zhadan,
+    zhadan_baozha,
+    zhadan_hint
+}

@@ -1,0 +1,120 @@
+// Stand-in for the BestHTTP library: real HTTP through one HttpClient, form fields as the body, callbacks in the frame loop.
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Threading.Tasks;
+using UnityEngine;
+
+namespace BestHTTP
+{
+    public enum HTTPMethods
+    {
+        Get,
+        Post
+    }
+
+    public delegate void OnRequestFinishedDelegate(HTTPRequest originalRequest, HTTPResponse response);
+
+    public class HTTPResponse
+    {
+        public string DataAsText { get; }
+
+        internal HTTPResponse(string text)
+        {
+            DataAsText = text;
+        }
+    }
+
+    public class HTTPRequest
+    {
+        // Requests sent and not yet answered in the frame loop: tests run frames until it is 0.
+        public static int Pending;
+
+        // The default handler takes its proxy from the http_proxy environment setting.
+        static readonly HttpClient client = new HttpClient();
+        static int generation;
+
+        readonly Uri uri;
+        readonly HTTPMethods method;
+        readonly OnRequestFinishedDelegate callback;
+        readonly Dictionary<string, string> headers = new Dictionary<string, string>();
+        readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
+
+        static HTTPRequest()
+        {
+            // Answers to requests sent before a reset are dropped.
+            Engine.OnReset += () =>
+            {
+                Pending = 0;
+                generation++;
+            };
+        }
+
+        public HTTPRequest(Uri uri, HTTPMethods method) : this(uri, method, null)
+        {
+        }
+
+        public HTTPRequest(Uri uri, HTTPMethods method, OnRequestFinishedDelegate callback)
+        {
+            this.uri = uri;
+            this.method = method;
+            this.callback = callback;
+        }
+
+        public void SetHeader(string name, string value)
+        {
+            headers[name] = value;
+        }
+
+        public void AddField(string name, string value)
+        {
+            fields.Add(new KeyValuePair<string, string>(name, value));
+        }
+
+        public void Send()
+        {
+            HttpRequestMessage message = new HttpRequestMessage(method == HTTPMethods.Post ? HttpMethod.Post : HttpMethod.Get, uri);
+            if (method == HTTPMethods.Post)
+            {
+                message.Content = new FormUrlEncodedContent(fields);
+            }
+            foreach (KeyValuePair<string, string> header in headers)
+            {
+                // Content-Type is refused here (it belongs to the content), so the body stays a form.
+                message.Headers.TryAddWithoutValidation(header.Key, header.Value);
+            }
+            Pending++;
+            int sentIn = generation;
+            Task.Run(() => Exchange(message, sentIn));
+        }
+
+        async Task Exchange(HttpRequestMessage message, int sentIn)
+        {
+            HTTPResponse response = null;
+            try
+            {
+                using (HttpResponseMessage answer = await client.SendAsync(message))
+                {
+                    response = new HTTPResponse(await answer.Content.ReadAsStringAsync());
+                }
+            }
+            catch (Exception)
+            {
+                // No connection: the callback gets a null response, as BestHTTP gives.
+            }
+            message.Dispose();
+            Engine.Post(() =>
+            {
+                if (sentIn != generation)
+                {
+                    return;
+                }
+                Pending--;
+                if (callback != null)
+                {
+                    callback(this, response);
+                }
+            });
+        }
+    }
+}

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
+using System.Threading;
 using System.Threading.Tasks;
 using UnityEngine;
 
@@ -27,7 +28,7 @@ namespace BestHTTP
 
     public class HTTPRequest
     {
-        // Requests sent and not yet answered in the frame loop: tests run frames until it is 0.
+        // Requests sent and not yet answered: the frame loop waits for them, so an answer is handled in the next frame.
         public static int Pending;
 
         // The default handler takes its proxy from the http_proxy environment setting.
@@ -48,6 +49,7 @@ namespace BestHTTP
                 Pending = 0;
                 generation++;
             };
+            Engine.Busy.Add(() => Pending > 0);
         }
 
         public HTTPRequest(Uri uri, HTTPMethods method) : this(uri, method, null)
@@ -83,7 +85,7 @@ namespace BestHTTP
                 // Content-Type is refused here (it belongs to the content), so the body stays a form.
                 message.Headers.TryAddWithoutValidation(header.Key, header.Value);
             }
-            Pending++;
+            Interlocked.Increment(ref Pending);
             int sentIn = generation;
             Task.Run(() => Exchange(message, sentIn));
         }
@@ -103,18 +105,18 @@ namespace BestHTTP
                 // No connection: the callback gets a null response, as BestHTTP gives.
             }
             message.Dispose();
+            if (sentIn != generation)
+            {
+                return;
+            }
             Engine.Post(() =>
             {
-                if (sentIn != generation)
-                {
-                    return;
-                }
-                Pending--;
                 if (callback != null)
                 {
                     callback(this, response);
                 }
             });
+            Interlocked.Decrement(ref Pending);
         }
     }
 }

@@ -26,15 +26,11 @@ public static class PhotonCloud
 
     private static string Format(object value)
     {
-        if (value is bool)
-        {
-            return (bool)value ? "true" : "false";
-        }
         if (value is Array)
         {
             return "[" + string.Join(",", ((Array)value).Cast<object>().Select(Format)) + "]";
         }
-        return value == null ? "null" : Convert.ToString(value, CultureInfo.InvariantCulture);
+        return value is bool ? value.ToString().ToLowerInvariant() : Convert.ToString(value, CultureInfo.InvariantCulture);
     }
 
     // The other player opens a room of that level, for JoinRandomRoom to find.

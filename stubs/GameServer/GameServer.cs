@@ -64,6 +64,11 @@ public static class GameServer
         get { return data.users; }
     }
 
+    public static List<Notice> Notices
+    {
+        get { return data.notices; }
+    }
+
     public static User FindUser(string deviceId)
     {
         return data.users.Find(u => u.deviceId == deviceId);

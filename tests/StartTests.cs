@@ -1,0 +1,63 @@
+using System.Collections.Generic;
+using BestHTTP;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// Jobs 1-4, 18 and 19: loading, login, lobby entry, refresh, APK install, ads helper.
+public class StartTests
+{
+    [Fact]
+    public void NoticesShowOneAfterAnotherThenLogin()
+    {
+        Scene.Start();
+        Scene.Run(1);
+        Assert.Equal("Welcome", Scene.Find("Canvas/Main/NoticePanel/notice/Title").GetComponent<Text>().text);
+        Assert.Equal(GameStateType.GameEnter, Scene.State);
+        Scene.Click("Canvas/Main/NoticePanel/notice");
+        Scene.Run(0.5f);
+        Assert.Equal("Skin sale", Scene.Find("Canvas/Main/NoticePanel/notice/Title").GetComponent<Text>().text);
+        Scene.Click("Canvas/Main/NoticePanel/Mask");
+        Scene.Run(0.5f);
+        Assert.Null(Scene.Find("Canvas/Main/NoticePanel"));
+        Assert.NotEqual(GameStateType.GameEnter, Scene.State);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void EmptyNoticeListGoesStraightOnToLogin()
+    {
+        Scene.Start();
+        GameServer.Notices.Clear();
+        Scene.Run(1);
+        Assert.Null(Scene.Find("Canvas/Main/NoticePanel"));
+        Assert.NotEqual(GameStateType.GameEnter, Scene.State);
+    }
+
+    [Fact]
+    public void LoginByDeviceFillsPlayerInfoAndEntersLobby()
+    {
+        Scene.ToLobby();
+        Assert.Equal("Ace", PlayerInfo.UserInfo.nickName);
+        Assert.Equal("100001", PlayerInfo.UserInfo.pin);
+        Assert.Equal(3, PlayerInfo.UserBagList.Count);
+        Assert.Equal(10001, PlayerInfo.UserInfo.skinCode);
+    }
+
+    [Fact]
+    public void LobbyPanelShowsServerInfoAndPhotonGetsThePin()
+    {
+        Scene.Start();
+        GameServer.FindUser("device-0001").liansheng = 2;
+        Scene.EnterLobby();
+        Transform panel = Scene.Find("Canvas/Main/LobbyInfoPanel");
+        Assert.Equal("Ace", panel.Find("headImg/nameBg/Text").GetComponent<Text>().text);
+        Assert.Equal("250", panel.Find("fatigueBg/fatigue/Text").GetComponent<Text>().text);
+        Assert.Equal("120", panel.Find("headImg/integral").GetComponent<Text>().text);
+        Assert.Equal(1f, panel.Find("liansheng/xing_2").GetComponent<Image>().color.r);
+        Assert.Equal(0.28f, panel.Find("liansheng/xing_3").GetComponent<Image>().color.r);
+        Assert.Equal("100001", PhotonNetwork.player.CustomProperties["pin"]);
+        Assert.Equal(ClientState.ConnectedToMaster, PhotonNetwork.connectionStateDetailed);
+        Assert.Empty(Engine.Errors);
+    }
+}

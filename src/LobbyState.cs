@@ -472,6 +472,7 @@ public class LobbyState : IGameState
 
                                     //设为使用皮肤
                                     setTakeSkin(trans_item.gameObject);
+                                    EventTriggerListener.Get(trans_item.gameObject).onClick(trans_item.gameObject);
 
                                 }
                                 else

@@ -67,6 +67,7 @@ public static class UnityPlayer
         return t == null ? null : t.gameObject;
     }
 
+    // One line an object: its name, text, input, fill amount below 1, and the sound its AudioSource last played.
     public static void Show(Transform t, string indent)
     {
         string line = indent + t.name;
@@ -84,6 +85,11 @@ public static class UnityPlayer
         if (image != null && image.fillAmount < 1)
         {
             line += " fill=" + image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture);
+        }
+        AudioSource audio = t.GetComponent<AudioSource>();
+        if (audio != null && audio.clip != null)
+        {
+            line += " sound " + audio.clip.name + (audio.isPlaying ? " playing" : "") + " volume=" + audio.volume.ToString("0.00", CultureInfo.InvariantCulture);
         }
         Engine.Print(line);
         for (int i = 0; i < t.childCount; i++)

@@ -65,3 +65,20 @@ public static class Scene
         Assert.Equal(GameStateType.Lobby, State);
     }
 }
+
+// From the lobby to the loaded board: begin makes a room, the data file's other player joins, seats come from the server.
+public static class Fight
+{
+    public static void Begin()
+    {
+        Scene.Click("Canvas/Main/LobbyInfoPanel/beginBtn/match");
+        Scene.Run(0.2f);
+        PhotonCloud.PeerJoin("100002");
+        Scene.Run(2.5f);
+    }
+
+    public static GameScript Game
+    {
+        get { return Scene.Find("Canvas/Game(Clone)").GetComponent<GameScript>(); }
+    }
+}

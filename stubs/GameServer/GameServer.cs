@@ -69,6 +69,12 @@ public static class GameServer
         get { return data.notices; }
     }
 
+    // The rooms whose game begin was reported, with their players.
+    public static Dictionary<string, List<User>> Rooms
+    {
+        get { return rooms; }
+    }
+
     public static User FindUser(string deviceId)
     {
         return data.users.Find(u => u.deviceId == deviceId);

@@ -131,6 +131,8 @@ public class PlayTests
         game.showOneNormalFangKuai("D5", 1, 3, 0);
         Assert.Equal(new[] { "A1", "A2", "B1", "B2", "C4", "C5", "C6", "D4", "D5", "D6", "E4", "E5", "E6" }, game.getPositionEmptyIndexList());
         Assert.Equal(35, Count(game, ""));
+        Scene.Run(1.2f);
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]

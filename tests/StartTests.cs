@@ -60,4 +60,54 @@ public class StartTests
         Assert.Equal(ClientState.ConnectedToMaster, PhotonNetwork.connectionStateDetailed);
         Assert.Empty(Engine.Errors);
     }
+
+    [Fact]
+    public void EmptyPinIsRefusedAndGoesBackToLogin()
+    {
+        Scene.Start();
+        GameServer.FindUser("device-0001").pin = "";
+        List<GameStateType> states = new List<GameStateType>();
+        for (int i = 0; i < 600 && states.Count < 4; i++)
+        {
+            UnityPlayer.Click("Canvas/Main/NoticePanel/notice");
+            Engine.Frame();
+            if (states.Count == 0 || states[states.Count - 1] != Scene.State)
+            {
+                states.Add(Scene.State);
+            }
+        }
+        Assert.Equal(new[] { GameStateType.GameEnter, GameStateType.Login, GameStateType.EnterLobby, GameStateType.Login }, states);
+        Assert.Equal("", PhotonNetwork.player.CustomProperties["pin"]);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void RefreshAfterSquaresRoseShowsTheRewardTip()
+    {
+        Scene.ToLobby();
+        Assert.Null(Scene.Find("Canvas/Main/rewardPanel"));
+        GameServer.FindUser("device-0001").square += 30;
+        RefreshInfo.refresh();
+        Engine.Frame();
+        Assert.Equal("+ 30", Scene.Find("Canvas/Main/rewardPanel/Text").GetComponent<Text>().text);
+        Assert.Equal(280, PlayerInfo.UserInfo.square);
+    }
+
+    [Fact]
+    public void ApkInstallReachesTheAndroidBridgeWithTheFile()
+    {
+        Engine.Reset();
+        APKInstall.GetInstance().installAPP("/sdcard/game.apk");
+        Assert.Contains("currentActivity.install(java.io.File(java.lang.String(/sdcard/game.apk)))", AndroidJavaObject.Calls);
+    }
+
+    [Fact]
+    public void AdsHelperIsCreatedFromItsViewOnce()
+    {
+        Scene.Start();
+        UnityAdsHelper ads = GameMethod.AdsGameObj;
+        Assert.NotNull(ads);
+        Assert.Same(ads, GameMethod.AdsGameObj);
+        Assert.Equal("UnityAdsHelper", ads.name);
+    }
 }

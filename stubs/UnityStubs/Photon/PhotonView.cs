@@ -7,9 +7,7 @@ using UnityEngine;
 
 public enum PhotonTargets
 {
-    All = 0,
     Others = 1,
-    AllBuffered = 3,
     OthersBuffered = 4
 }
 
@@ -33,16 +31,12 @@ public class PhotonView : MonoBehaviour
         }
     }
 
-    // As PUN: nothing is sent outside a room; All* also runs here at once.
+    // As PUN: nothing is sent outside a room.
     public void RPC(string methodName, PhotonTargets target, params object[] parameters)
     {
         if (!PhotonNetwork.inRoom)
         {
             return;
-        }
-        if (target == PhotonTargets.All || target == PhotonTargets.AllBuffered)
-        {
-            Execute(methodName, parameters);
         }
         PhotonCloud.ToOther(methodName, parameters);
     }

@@ -80,11 +80,10 @@ public class FangKuaiShootScript : MonoBehaviour
                         int random = UnityEngine.Random.Range(0, positionEmptyIndexList.Count);
                         indexStr = positionEmptyIndexList[random];
                     }
-                    // If the store is empty nothing is shot and the flag is cleared so a later
-                    // frame can try again. If the countdown ended with no empty slots, indexStr
-                    // keeps its earlier value.
+                    // If the store is empty, or the countdown ended with no empty slot, nothing is
+                    // shot and the flag is cleared so a later frame can try again.
                     FangKuaiInfo storeFangKuaiInfo = gameScript.GetOneStoreFangKuai();
-                    if (storeFangKuaiInfo != null)
+                    if (storeFangKuaiInfo != null && positionEmptyIndexList.Contains(indexStr))
                     {
                         // The slot is marked filled on the board before the animation plays, so
                         // later empty-slot lists leave it out.

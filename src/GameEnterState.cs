@@ -52,13 +52,20 @@ public class GameEnterState : IGameState
 
         //加载公告
         noticeOver = false;
-        // The reply arrives later; a failed request, an empty list or a null result still sets
-        // noticeOver, so loading continues.
+        // The reply arrives later; a failed request, an error reply, an empty list or a null result
+        // still sets noticeOver, so loading continues.
         Singleton<HttpHelper>.Instance.getNotices(delegate(HTTPRequest request, HTTPResponse response) {
             if (response != null)
             {
                 Debug.Log("result:" + response.DataAsText);
-                noticeList = JsonMapper.ToObject<List<NoticeMsg>>(response.DataAsText);
+                try
+                {
+                    noticeList = JsonMapper.ToObject<List<NoticeMsg>>(response.DataAsText);
+                }
+                catch (JsonException)
+                {
+                    noticeList = null;
+                }
                 if (noticeList != null && noticeList.Count > 0)
                 {
                     noticeOver = false;

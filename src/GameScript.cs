@@ -116,11 +116,12 @@ public class GameScript : Photon.MonoBehaviour
             userIds.Add(otherUserPin.ToString());
         }
 
-        // Seating and skins are only set when the reply has a body; with an empty reply playIndex
-        // stays null, both skins stay 0 and the setup below still runs.
+        // Seating and skins are only set when the reply has a body; with no reply or an empty one the
+        // room's master takes play1 and the other player play2, both skins stay 0 and the setup
+        // below still runs.
         HttpHelper.Instance.getUserInfos(String.Join(",", userIds.ToArray()), (HTTPRequest request, HTTPResponse response) =>
         {
-            if (response.DataAsText != null && response.DataAsText != string.Empty)
+            if (response != null && response.DataAsText != null && response.DataAsText != string.Empty)
             {
                 List<UserInfo> list = JsonMapper.ToObject<List<UserInfo>>(response.DataAsText);
                 // Exactly two entries are read: the local pin and the opponent's pin, in whatever
@@ -215,6 +216,10 @@ public class GameScript : Photon.MonoBehaviour
                         play2LianSheng = info.liansheng;
                     }
                 }
+            }
+            else
+            {
+                playIndex = PhotonNetwork.isMasterClient ? "play1" : "play2";
             }
             // Pools must exist before startGameReady, which takes the desk skins and shoot objects
             // from them. They are built after seating so each side's pool uses that player's skin.

@@ -5,8 +5,8 @@ using System;
 public class HttpHelper : Singleton<HttpHelper>
 {
 
-    private string host = "http://app.gameserver.example/";
-    private string downLoadUrl = "http://update.gameserver.example/";
+    private string host = "https://app.gameserver.example/";
+    private string downLoadUrl = "https://update.gameserver.example/";
 
     public string getVersionUrl()
     {

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
+using LitJson;
 using UnityEngine;
 
 public class PhotonExtensions
@@ -190,7 +191,7 @@ public static class RoomExtensions
         cacheAttackList.Add(attackCount);
         //修改缓存缓存
         Hashtable hashTable = new Hashtable();
-        hashTable[playIndex + "-CacheAttack"] = JsonUtility.ToJson(cacheAttackList);
+        hashTable[playIndex + "-CacheAttack"] = JsonMapper.ToJson(cacheAttackList);
         PhotonNetwork.room.SetCustomProperties(hashTable);
     }
 
@@ -206,7 +207,7 @@ public static class RoomExtensions
         object obj;
         if (PhotonNetwork.room.CustomProperties.TryGetValue(key, out obj))
         {
-            return JsonUtility.FromJson<List<int>>(obj.ToString());
+            return JsonMapper.ToObject<List<int>>(obj.ToString());
         }
         return null;
     }

@@ -98,6 +98,19 @@ public class MatchTests
     }
 
     [Fact]
+    public void NoUserInfoReplySeatsTheMasterAsPlay1AndStillLoadsTheBoard()
+    {
+        Scene.ToLobby();
+        GameServer.Stop();
+        Fight.Begin();
+        GameScript game = Fight.Game;
+        Assert.Equal("play1", game.playIndex);
+        Assert.True(PhotonNetwork.room.GetPlayReady("play1"));
+        Assert.NotNull(Scene.Find("Canvas/Game(Clone)/3D/play2/F8/BaseSeat(Clone)/seat"));
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
     public void SkinCodeTheMapDoesNotKnowFallsBackToSkin0()
     {
         Scene.ToLobby();

@@ -167,6 +167,19 @@ public class PlayTests
     }
 
     [Fact]
+    public void CountdownWithNoEmptyCellShootsNothingAndKeepsThePiece()
+    {
+        GameScript game = Start("11");
+        Fill(game, 47);
+        game.setPositionIndex("F8", 2, 1);
+        Play(4.5f);
+        Assert.Equal(EGameRoomState.start, game.getGameState());
+        Assert.False(Sent("shootFangkuaiRpc", "play1"));
+        Assert.NotNull(game.GetOneStoreFangKuai());
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
     public void WithoutHeartbeatTheGamePausesAndTheWaitBarRunsDownToAWin()
     {
         GameScript game = Start();

@@ -5,12 +5,12 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// The scene as the player builds it, with the game server stand-in running and reached through http_proxy.
+// The scene as the player builds it, with the game server stand-in running and reached through https_proxy.
 public static class Scene
 {
     static Scene()
     {
-        Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:8081");
+        Environment.SetEnvironmentVariable("https_proxy", "http://127.0.0.1:8443");
     }
 
     // A fresh scene and server state; the game starts with the next frame.

@@ -1,4 +1,8 @@
+using System;
 using System.Collections.Generic;
+using System.Net;
+using System.Text;
+using System.Threading.Tasks;
 using BestHTTP;
 using UnityEngine;
 using UnityEngine.UI;
@@ -30,6 +34,36 @@ public class StartTests
         Scene.Start();
         GameServer.Notices.Clear();
         Scene.Run(1);
+        Assert.Null(Scene.Find("Canvas/Main/NoticePanel"));
+        Assert.NotEqual(GameStateType.GameEnter, Scene.State);
+    }
+
+    [Fact]
+    public void NoticeServerErrorPageGoesOnToLoginToo()
+    {
+        Scene.Start();
+        GameServer.Stop();
+        HttpListener busy = new HttpListener();
+        busy.Prefixes.Add("http://+:8081/");
+        busy.Start();
+        Task.Run(() =>
+        {
+            try
+            {
+                while (true)
+                {
+                    HttpListenerContext c = busy.GetContext();
+                    c.Response.StatusCode = 500;
+                    c.Response.OutputStream.Write(Encoding.UTF8.GetBytes("<html>busy</html>"));
+                    c.Response.Close();
+                }
+            }
+            catch (Exception)
+            {
+            }
+        });
+        Scene.Run(1);
+        busy.Close();
         Assert.Null(Scene.Find("Canvas/Main/NoticePanel"));
         Assert.NotEqual(GameStateType.GameEnter, Scene.State);
     }

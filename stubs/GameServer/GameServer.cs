@@ -1,13 +1,19 @@
-// Stand-in for the game's account server: users, skins, squares, rooms and notices in memory, over HTTP on port 8081.
+// Stand-in for the game's account server: users, skins, squares, rooms and notices in memory, over HTTP on port 8081,
+// and over HTTPS through the proxy on port 8443 (its certificate is written to gameserver.pem beside the program).
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
 using System.Net;
+using System.Net.Security;
+using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Text.Json;
 using System.Text.RegularExpressions;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Web;
 
 public static class GameServer
@@ -58,6 +64,8 @@ public static class GameServer
     private static Data data;
     private static Dictionary<string, List<User>> rooms = new Dictionary<string, List<User>>();
     private static HttpListener listener;
+    private static TcpListener proxy;
+    private static X509Certificate2 certificate;
 
     public static List<User> Users
     {
@@ -85,6 +93,10 @@ public static class GameServer
     {
         data = JsonSerializer.Deserialize<Data>(File.ReadAllText(dataFile), options);
         rooms.Clear();
+        if (proxy == null)
+        {
+            StartProxy();
+        }
         if (listener != null)
         {
             return;
@@ -110,8 +122,62 @@ public static class GameServer
     public static void Main()
     {
         Start(Path.Combine(AppContext.BaseDirectory, "data.json"));
-        Console.WriteLine("Game server stand-in listening on http://127.0.0.1:8081/");
+        Console.WriteLine("Game server stand-in listening on http://127.0.0.1:8081/ and as an https proxy on 127.0.0.1:8443");
         Thread.Sleep(Timeout.Infinite);
+    }
+
+    // The https side: a proxy that takes the client's CONNECT, speaks TLS for the game's hosts with a certificate of its
+    // own, which the client is to trust, and hands the requests on to port 8081.
+    private static void StartProxy()
+    {
+        using (RSA key = RSA.Create(2048))
+        {
+            CertificateRequest request = new CertificateRequest("CN=app.gameserver.example", key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+            SubjectAlternativeNameBuilder names = new SubjectAlternativeNameBuilder();
+            names.AddDnsName("app.gameserver.example");
+            names.AddDnsName("update.gameserver.example");
+            request.CertificateExtensions.Add(names.Build());
+            certificate = request.CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddYears(1));
+        }
+        File.WriteAllText(Path.Combine(AppContext.BaseDirectory, "gameserver.pem"), certificate.ExportCertificatePem());
+        proxy = new TcpListener(IPAddress.Loopback, 8443);
+        proxy.Start();
+        Task.Run(async () =>
+        {
+            while (true)
+            {
+                Tunnel(await proxy.AcceptTcpClientAsync());
+            }
+        });
+    }
+
+    private static async void Tunnel(TcpClient client)
+    {
+        using (client)
+        using (TcpClient server = new TcpClient())
+        {
+            try
+            {
+                // The CONNECT request ends with an empty line.
+                NetworkStream stream = client.GetStream();
+                string head = "";
+                byte[] one = new byte[1];
+                while (!head.EndsWith("\r\n\r\n") && await stream.ReadAsync(one, 0, 1) == 1)
+                {
+                    head += (char)one[0];
+                }
+                await stream.WriteAsync(Encoding.ASCII.GetBytes("HTTP/1.1 200 Connection established\r\n\r\n"));
+                SslStream tls = new SslStream(stream);
+                await tls.AuthenticateAsServerAsync(certificate);
+                await server.ConnectAsync(IPAddress.Loopback, 8081);
+                NetworkStream plain = server.GetStream();
+                await Task.WhenAny(tls.CopyToAsync(plain), plain.CopyToAsync(tls));
+            }
+            catch (Exception)
+            {
+                // The client or port 8081 went away: the connection is closed.
+            }
+        }
     }
 
     private static void Serve(HttpListener l)

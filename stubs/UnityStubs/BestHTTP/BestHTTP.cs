@@ -31,7 +31,7 @@ namespace BestHTTP
         // Requests sent and not yet answered: the frame loop waits for them, so an answer is handled in the next frame.
         public static int Pending;
 
-        // The default handler takes its proxy from the http_proxy environment setting.
+        // The default handler takes its proxy from the http_proxy and https_proxy environment settings.
         static readonly HttpClient client = new HttpClient();
         static int generation;
 

@@ -110,6 +110,11 @@ namespace UnityEngine
 
         public static string ToJson(object obj)
         {
+            // As in Unity, only an object is written: a bare list or array gives an empty object.
+            if (obj is System.Collections.IEnumerable)
+            {
+                return "{}";
+            }
             return JsonSerializer.Serialize(obj, obj.GetType(), options);
         }
 

@@ -116,14 +116,25 @@ public class GameScript : Photon.MonoBehaviour
             userIds.Add(otherUserPin.ToString());
         }
 
-        // Seating and skins are only set when the reply has a body; with no reply or an empty one the
-        // room's master takes play1 and the other player play2, both skins stay 0 and the setup
-        // below still runs.
+        // Seating and skins are only set when the reply holds both players; with no reply, an error
+        // reply or an empty one the room's master takes play1 and the other player play2, both skins
+        // stay 0 and the setup below still runs.
         HttpHelper.Instance.getUserInfos(String.Join(",", userIds.ToArray()), (HTTPRequest request, HTTPResponse response) =>
         {
+            List<UserInfo> list = null;
             if (response != null && response.DataAsText != null && response.DataAsText != string.Empty)
             {
-                List<UserInfo> list = JsonMapper.ToObject<List<UserInfo>>(response.DataAsText);
+                try
+                {
+                    list = JsonMapper.ToObject<List<UserInfo>>(response.DataAsText);
+                }
+                catch (JsonException)
+                {
+                    // An error page leaves no list, as no reply does.
+                }
+            }
+            if (list != null && list.Count > 1)
+            {
                 // Exactly two entries are read: the local pin and the opponent's pin, in whatever
                 // order the reply gives them.
                 UserInfo user1 = list[0];

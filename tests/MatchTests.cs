@@ -101,6 +101,7 @@ public class MatchTests
     public void NoUserInfoReplySeatsTheMasterAsPlay1AndStillLoadsTheBoard()
     {
         Scene.ToLobby();
+        Scene.Run(0.1f);
         GameServer.Stop();
         Fight.Begin();
         GameScript game = Fight.Game;

@@ -450,8 +450,8 @@ public class GameScript : Photon.MonoBehaviour
             Transform seat2 = playSeat2.GetChild(seatIndex);
 
 
-            GameObject baseSeatNew1 = Instantiate(baseSeat) as GameObject;
-            GameObject baseSeatNew2 = Instantiate(baseSeat) as GameObject;
+            GameObject baseSeatNew1 = Instantiate(baseSeat);
+            GameObject baseSeatNew2 = Instantiate(baseSeat);
             baseSeatNew1.transform.parent = seat1.transform;
             baseSeatNew1.transform.localPosition = new Vector3(0, 0, 0);
             baseSeatNew1.transform.localScale = new Vector3(1, 1, 1);
@@ -461,7 +461,7 @@ public class GameScript : Photon.MonoBehaviour
             baseSeatNew2.transform.localScale = new Vector3(1, 1, 1);
             baseSeatNew2.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
 
-            GameObject normal1 = Instantiate(fangKuai) as GameObject;
+            GameObject normal1 = Instantiate(fangKuai);
             normal1.name = "play1-" + seat1.name;
             normal1.transform.parent = seat1;
             normal1.transform.localPosition = new Vector3(0, 0.5f, 0);
@@ -469,7 +469,7 @@ public class GameScript : Photon.MonoBehaviour
             normal1.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
             fangKuai1ScriptMap.Add(seat1.name, normal1.GetComponent<FangKuaiNormalScript>());
 
-            GameObject normal2 = Instantiate(fangKuai) as GameObject;
+            GameObject normal2 = Instantiate(fangKuai);
             normal2.name = "play2-" + seat2.name;
             normal2.transform.parent = seat2;
             normal2.transform.localPosition = new Vector3(0, 0.5f, 0);
@@ -979,9 +979,8 @@ public class GameScript : Photon.MonoBehaviour
         {
             return;
         }
-        var normalScript = normal.GetComponent<FangKuaiNormalScript>();
-        normalScript.setInfo(objectType, colorType);
-        normalScript.showFangKuai();
+        normal.setInfo(objectType, colorType);
+        normal.showFangKuai();
     }
 
     //根据向量计算出
@@ -990,10 +989,10 @@ public class GameScript : Photon.MonoBehaviour
         foreach (string fangKuaiIndexInfo in normalInfoArray)
         {
             string[] normalInfoDetail = fangKuaiIndexInfo.Split('-');
-            string fangkuaiIndex = ((object)normalInfoDetail[0]).ToString();
-            int productType = (int.Parse(((object)normalInfoDetail[1]).ToString()));
-            int objectType = (int.Parse(((object)normalInfoDetail[2]).ToString()));
-            int colorType = (int.Parse(((object)normalInfoDetail[3]).ToString()));
+            string fangkuaiIndex = normalInfoDetail[0];
+            int productType = int.Parse(normalInfoDetail[1]);
+            int objectType = int.Parse(normalInfoDetail[2]);
+            int colorType = int.Parse(normalInfoDetail[3]);
 
             setPositionIndexForCalculate(fangkuaiIndex, objectType, colorType, true);
         }
@@ -1054,9 +1053,8 @@ public class GameScript : Photon.MonoBehaviour
             {
                 continue;
             }
-            var normalScript = normal.GetComponent<FangKuaiNormalScript>();
-            normalScript.setInfo(objectType, colorType);
-            normalScript.PlayerAttack(isSentCount);
+            normal.setInfo(objectType, colorType);
+            normal.PlayerAttack(isSentCount);
         }
     }
 
@@ -1142,8 +1140,8 @@ public class GameScript : Photon.MonoBehaviour
         foreach (string fangkuaiIndexStr in yinBaoIndexArray)
         {
             intervalCount++;
-            FangKuaiNormalScript fangkuaiGameObject = getNormalFangKuai(playIndexStr, fangkuaiIndexStr);
-            if (fangkuaiGameObject == null)
+            FangKuaiNormalScript fangkuaiScript = getNormalFangKuai(playIndexStr, fangkuaiIndexStr);
+            if (fangkuaiScript == null)
             {
                 continue;
             }
@@ -1159,7 +1157,7 @@ public class GameScript : Photon.MonoBehaviour
                         GameAudioManager.AudioType.SFX, false, 0.3f);
                 }
             }
-            fangkuaiGameObject.showBaoZha(1);
+            fangkuaiScript.showBaoZha(1);
             yield return new WaitForSeconds(0.04f);
         }
     }
@@ -1180,12 +1178,12 @@ public class GameScript : Photon.MonoBehaviour
         // Bomb cells all explode in the same frame, without the stagger used for chains.
         foreach (string fangkuaiIndexStr2 in baoZhaIndexArray)
         {
-            FangKuaiNormalScript fangkuaiGameObject = getNormalFangKuai(playIndexStr, fangkuaiIndexStr2);
-            if (fangkuaiGameObject == null)
+            FangKuaiNormalScript fangkuaiScript = getNormalFangKuai(playIndexStr, fangkuaiIndexStr2);
+            if (fangkuaiScript == null)
             {
                 continue;
             }
-            fangkuaiGameObject.showBaoZha(2);
+            fangkuaiScript.showBaoZha(2);
         }
         if (baoZhaIndexArray.Length > 1)
         {
@@ -1204,24 +1202,23 @@ public class GameScript : Photon.MonoBehaviour
     //根据方块索引获取对象
     public FangKuaiNormalScript getNormalFangKuai(string playIndex, string fangkuaiIndexStr)
     {
-        string tsId = fangkuaiIndexStr;
-        FangKuaiNormalScript fangkuaiGameObject = null;
+        FangKuaiNormalScript fangkuaiScript = null;
         // If the map is not built yet, TryGetValue is skipped and null comes back.
         if (playIndex == "play1")
         {
-            if (fangKuai1ScriptMap != null && !fangKuai1ScriptMap.TryGetValue(tsId, out fangkuaiGameObject))
+            if (fangKuai1ScriptMap != null && !fangKuai1ScriptMap.TryGetValue(fangkuaiIndexStr, out fangkuaiScript))
             {
                 return null;
             }
         }
         else
         {
-            if (fangKuai2ScriptMap != null && !fangKuai2ScriptMap.TryGetValue(tsId, out fangkuaiGameObject))
+            if (fangKuai2ScriptMap != null && !fangKuai2ScriptMap.TryGetValue(fangkuaiIndexStr, out fangkuaiScript))
             {
                 return null;
             }
         }
-        return fangkuaiGameObject;
+        return fangkuaiScript;
     }
 
     /// <summary>

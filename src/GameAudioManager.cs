@@ -139,9 +139,9 @@ public class GameAudioManager : UnitySingleton<GameAudioManager>
 			// Example: p_volume 0.5 is stored as 5000, and with audioVolume 0.8 the source gets
 			// 0.4.
 			if(p_audioType == AudioType.SFX)
-				_audioSourceInactivePool[0].volume = (float)tempParameters.volume/(float)_volumeIntegerBase * audioVolume;
+				_audioSourceInactivePool[0].volume = (float)tempParameters.volume/_volumeIntegerBase * audioVolume;
 			else if(p_audioType == AudioType.MUSIC)
-				_audioSourceInactivePool[0].volume = (float)tempParameters.volume/(float)_volumeIntegerBase * musicVolume;
+				_audioSourceInactivePool[0].volume = (float)tempParameters.volume/_volumeIntegerBase * musicVolume;
 			
 			// Index 0 is played, then AddToActiveList moves that same index 0, so keep this order.
 			_audioSourceInactivePool[0].Play();		// play audio clip
@@ -298,9 +298,9 @@ public class GameAudioManager : UnitySingleton<GameAudioManager>
 			if(_audioSourceActivePoolParameters[i].id == p_soundID) 
 			{
 				if(_audioSourceActivePoolParameters[i].type == (int)AudioType.SFX)
-					_audioSourceActivePool[i].volume = (float)_audioSourceActivePoolParameters[i].volume/(float)_volumeIntegerBase * audioVolume;
+					_audioSourceActivePool[i].volume = (float)_audioSourceActivePoolParameters[i].volume/_volumeIntegerBase * audioVolume;
 				else if(_audioSourceActivePoolParameters[i].type == (int)AudioType.MUSIC)
-					_audioSourceActivePool[i].volume = (float)_audioSourceActivePoolParameters[i].volume/(float)_volumeIntegerBase * musicVolume;
+					_audioSourceActivePool[i].volume = (float)_audioSourceActivePoolParameters[i].volume/_volumeIntegerBase * musicVolume;
 			}
 		}
 	}
@@ -319,9 +319,9 @@ public class GameAudioManager : UnitySingleton<GameAudioManager>
 				_audioSourceActivePoolParameters[i].volume = (int)(p_volume * _volumeIntegerBase);
 				
 				if(_audioSourceActivePoolParameters[i].type == (int)AudioType.SFX)
-					_audioSourceActivePool[i].volume = (float)_audioSourceActivePoolParameters[i].volume/(float)_volumeIntegerBase * audioVolume;
+					_audioSourceActivePool[i].volume = (float)_audioSourceActivePoolParameters[i].volume/_volumeIntegerBase * audioVolume;
 				else if(_audioSourceActivePoolParameters[i].type == (int)AudioType.MUSIC)
-					_audioSourceActivePool[i].volume = (float)_audioSourceActivePoolParameters[i].volume/(float)_volumeIntegerBase * musicVolume;
+					_audioSourceActivePool[i].volume = (float)_audioSourceActivePoolParameters[i].volume/_volumeIntegerBase * musicVolume;
 			}
 		}
 	}

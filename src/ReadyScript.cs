@@ -42,17 +42,17 @@ public class ReadyScript : Photon.MonoBehaviour
         left_down = this.transform.Find("left_down");
         left_down.gameObject.SetActive(false);
         RectTransform left_down_rect = left_down.GetComponent<RectTransform>();
-        left_down_rect.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(-width / 2, -higth / 2, 0);
+        left_down_rect.anchoredPosition3D = new Vector3(-width / 2, -higth / 2, 0);
 
         right_up = this.transform.Find("right_up");
         right_up.gameObject.SetActive(false);
         RectTransform right_up_rect = right_up.GetComponent<RectTransform>();
-        right_up_rect.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(width / 2, higth / 2, 0);
+        right_up_rect.anchoredPosition3D = new Vector3(width / 2, higth / 2, 0);
 
         right_down = this.transform.Find("right_down");
         right_down.gameObject.SetActive(false);
         RectTransform right_down_rect = right_down.GetComponent<RectTransform>();
-        right_down_rect.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(width / 2, -higth / 2, 0);
+        right_down_rect.anchoredPosition3D = new Vector3(width / 2, -higth / 2, 0);
 
         head = this.transform.Find("head");
 

@@ -113,7 +113,7 @@ public class FangKuaiShootScript : MonoBehaviour
                     attackFangKuaiNum = positionEmptyIndexListTmp.Count;
                 }
                 Hashtable hashtableRandom = GetHashtableRandomNum(attackFangKuaiNum, 0, positionEmptyIndexListTmp.Count);
-                List<String> attachPositionEmptyIndexList = new List<string>();
+                List<String> attackPositionEmptyIndexList = new List<string>();
                 foreach (DictionaryEntry item in hashtableRandom)
                 {
                     String indexStrTmp = positionEmptyIndexListTmp[int.Parse(item.Value.ToString())];
@@ -121,10 +121,10 @@ public class FangKuaiShootScript : MonoBehaviour
                     int colorTypeTmp = UnityEngine.Random.Range(1, 5);
                     // Each entry is "slot-2-1-colour"; every block placed by an attack is object
                     // type 1.
-                    attachPositionEmptyIndexList.Add(indexStrTmp + "-" + 2 + "-" + 1 + "-" + colorTypeTmp);
+                    attackPositionEmptyIndexList.Add(indexStrTmp + "-" + 2 + "-" + 1 + "-" + colorTypeTmp);
                     gameScript.setPositionIndex(indexStrTmp, 1, colorTypeTmp);
                 }
-                gameScript.showMoreAttackNormalFangKuai(attachPositionEmptyIndexList.ToArray());
+                gameScript.showMoreAttackNormalFangKuai(attackPositionEmptyIndexList.ToArray());
                 gameScript.removeByAttackFangKuai(attackFangKuaiNum);
             }
             //检查是否游戏结束

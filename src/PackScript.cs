@@ -46,14 +46,14 @@ public class PackScript : Photon.MonoBehaviour
     public void play(int objectType, int colorType)
     {
         animator.Play("pack", 0, 0);
-        float leadDelay = 0;
+        float volume = 0;
         if (playIndex == gameScript.playIndex)
         {
-            leadDelay = 0.1f;
+            volume = 0.1f;
         }
         if (playIndex == gameScript.playIndex)
         {
-            AudioManagerSingleton.instance.PlaySound(AudioManagerSingleton.AudioClipName.game_pack, AudioManagerSingleton.AudioType.SFX, false, leadDelay);
+            AudioManagerSingleton.instance.PlaySound(AudioManagerSingleton.AudioClipName.game_pack, AudioManagerSingleton.AudioType.SFX, false, volume);
         }
 
         if (packObject != null)

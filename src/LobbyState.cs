@@ -193,8 +193,8 @@ public class LobbyState : IGameState
 		ExitGames.Client.Photon.Hashtable expectedProperties = new ExitGames.Client.Photon.Hashtable ();
         expectedProperties.Add("roomLevel", PlayerInfo.UserInfo.danGrading);
         // Only rooms whose roomLevel equals the player's danGrading are joined, so matches are
-        // limited to the same rank. byte.Parse("2") gives 2, so a room holds at most 2 players.
-        PhotonNetwork.JoinRandomRoom(expectedProperties, byte.Parse("2"));
+        // limited to the same rank. A room holds at most 2 players.
+        PhotonNetwork.JoinRandomRoom(expectedProperties, 2);
 
         go.transform.DOScale(new Vector3(1.08f, 1.08f), 0.1f).SetEase(Ease.OutElastic).From().OnComplete(() => {
             //开始按钮特效
@@ -217,11 +217,10 @@ public class LobbyState : IGameState
 	public void matchCancel(GameObject go) {
 		tapAudio();
 
-		LobbyState lbs = (LobbyState)Singleton<GameStateManager>.Instance.GetCurState ();
-		GameStateType nextStateType = lbs.GetStateType ();
+		GameStateType curStateType = Singleton<GameStateManager>.Instance.GetCurState ().GetStateType ();
 		// The room is left, and matching marked as stopped, only when the current state is not
 		// Fighting.
-		if (nextStateType != GameStateType.Fighting) {
+		if (curStateType != GameStateType.Fighting) {
 			PhotonNetwork.LeaveRoom ();
 			matchBeginStatus = false;
 		}

@@ -5,7 +5,7 @@ using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 5-11: the lobby's panels (nickname, head, bag, settings, stamina and shop, share, tutorials).
+// The lobby's panels (nickname, head, bag, settings, stamina and shop, share, tutorials).
 public class LobbyPanelTests
 {
     const string Main = "Canvas/Main/";

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 12 and 13: matchmaking, then fighting, the ready screen and the board.
+// Matchmaking, then fighting, the ready screen and the board.
 public class MatchTests
 {
     const string Lobby = "Canvas/Main/LobbyInfoPanel/";

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 14-16: play, heartbeat and reconnect, game over.
+// Play, heartbeat and reconnect, game over.
 public class PlayTests
 {
     const string Board = "Canvas/Game(Clone)/";

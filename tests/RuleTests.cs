@@ -2,8 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The rules the own classes carry: the state machine, the object pool, both sound managers and the room helpers
-// (jobs 17 and 20).
+// The rules the own classes carry: the state machine, the object pool, both sound managers and the room helpers.
 public class RuleTests
 {
     static AudioSource Playing(Component manager, string clip)

@@ -8,7 +8,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 1-4, 18 and 19: loading, login, lobby entry, refresh, APK install, ads helper.
+// Loading, login, lobby entry, refresh, APK install, ads helper.
 public class StartTests
 {
     [Fact]

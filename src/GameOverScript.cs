@@ -83,29 +83,29 @@ public class GameOverScript : Photon.MonoBehaviour
         Transform effet = showResultPanel.Find("effet");
         effet.localScale = new Vector3(0, 0, 0);
         showResultPanel.gameObject.SetActive(true);
-        int liannshengCount = 0;
+        int lianshengCount = 0;
         if (gameScript.playIndex == "play1")
         {
-            liannshengCount = gameScript.play1LianSheng;
+            lianshengCount = gameScript.play1LianSheng;
         }else
         {
-            liannshengCount = gameScript.play2LianSheng;
+            lianshengCount = gameScript.play2LianSheng;
         }
         if (isWin)
         {
             // A win at a streak of 3 starts the stars over from zero.
-            if(liannshengCount == 3)
+            if(lianshengCount == 3)
             {
-                liannshengCount = 0;
+                lianshengCount = 0;
             }
         }
         
-        if(liannshengCount > 0)
+        if(lianshengCount > 0)
         {
             // Stars already earned are shown at full size inside a container scaled to zero, which
             // then grows.
             liansheng.localScale = new Vector3(0, 0, 0);
-            for (int i = 0; i < liannshengCount; i++)
+            for (int i = 0; i < lianshengCount; i++)
             {
                 liansheng.GetChild(i).localScale = new Vector3(1, 1, 1);
             }
@@ -124,30 +124,30 @@ public class GameOverScript : Photon.MonoBehaviour
                     liansheng.gameObject.SetActive(true);
                     // The next star grows in with a sound picked by its index 0 to 2; canLeave is
                     // set once it has finished.
-                    if(liannshengCount < 3)
+                    if(lianshengCount < 3)
                     {
-                        liansheng.GetChild(liannshengCount).DOScale(new Vector3(1, 1, 1), 0.6f).SetEase(Ease.InBack).OnComplete(() => {
+                        liansheng.GetChild(lianshengCount).DOScale(new Vector3(1, 1, 1), 0.6f).SetEase(Ease.InBack).OnComplete(() => {
                             canLeave = true;
                         });
-                        if(liannshengCount == 0)
+                        if(lianshengCount == 0)
                         {
                             AudioManagerSingleton.instance.PlaySound(AudioManagerSingleton.AudioClipName.game_add_xingxing_1, AudioManagerSingleton.AudioType.SFX, false, 1);
-                        }else if (liannshengCount == 1)
+                        }else if (lianshengCount == 1)
                         {
                             AudioManagerSingleton.instance.PlaySound(AudioManagerSingleton.AudioClipName.game_add_xingxing_2, AudioManagerSingleton.AudioType.SFX, false, 1);
                         }
-                        else if (liannshengCount == 2)
+                        else if (lianshengCount == 2)
                         {
                             AudioManagerSingleton.instance.PlaySound(AudioManagerSingleton.AudioClipName.game_add_xingxing_3, AudioManagerSingleton.AudioType.SFX, false, 1);
                         }
                     }
                 }else
                 {
-                    if(liannshengCount > 0)
+                    if(lianshengCount > 0)
                     {
                         // On a loss the earned stars shrink away one at a time, from the highest
                         // index down.
-                        subtractXingXing(liannshengCount - 1);
+                        subtractXingXing(lianshengCount - 1);
                     }else
                     {
                         canLeave = true;
